@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Simple_ToDo
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
+using System.Net;
+
+namespace Simple_ToDo.Desktop
+{
+    static class SaveAndSync
+    {
+        /// <summary>
+        /// Serialization taskControl to file
+        /// </summary>
+        /// <param name="t">TaskControl</param>
+        public static void Serialize(TaskControl t)
+        {
+            Stream stream = File.Open("Tasks.dat", FileMode.Create);
+            BinaryFormatter binFormatter = new BinaryFormatter();
+            binFormatter.Serialize(stream, t);
+            stream.Close();
+        }
+
+        /// <summary>
+        /// Deserialization 
+        /// </summary>
+        /// <returns>TaskControl</returns>
+        public static TaskControl Deserialize()
+        {
+            TaskControl t = null;
+            Stream stream = File.Open("Tasks.dat", FileMode.Open);
+            BinaryFormatter binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new TaskBinder();
+            t = (TaskControl)binFormatter.Deserialize(stream);
+            stream.Close();
+            return t;
+        }
+
+        /// <summary>
+        /// Only lets the task types be read back from the binary file
+        /// </summary>
+        private sealed class TaskBinder : SerializationBinder
+        {
+            private static readonly Type[] allowedTypes =
+            {
+                typeof(TaskControl), typeof(Task), typeof(Task[]), typeof(List<Task>),
+                typeof(List<string>), typeof(string[]), typeof(TaskControl.Categories),
+                typeof(Task.Priorities), typeof(Guid), typeof(DateTime)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                foreach (Type type in allowedTypes)
+                    if (type.FullName == typeName)
+                        return type;
+                throw new SerializationException("Unexpected type in Tasks.dat: " + typeName);
+            }
+        }
+
+        /// <summary>
+        /// Serialization taskControl to XMl file
+        /// </summary>
+        /// <param name="t">TaskControl</param>
+        public static void SerializeToXml(TaskControl t)
+        {
+            var serializer = new XmlSerializer(typeof(TaskControl));
+            var stream = new StreamWriter("Tasks.xml");
+            serializer.Serialize(stream, t);
+            stream.Close();
+        }
+
+        /// <summary>
+        /// Deserialization from XML file to taskControl
+        /// </summary>
+        /// <returns>TaskControl</returns>
+        public static TaskControl DeserializeFromXml()
+        {
+            TaskControl t = null;
+            var xs = new XmlSerializer(typeof(TaskControl));
+            var read = new StreamReader("Tasks.xml");
+            t = (TaskControl)xs.Deserialize(read);
+            read.Close();
+            return t;
+        }
+
+        /// <summary>
+        /// Upload xml to ftp
+        /// </summary>
+        public static void UploadToFTP()
+        {
+            #region <Upload .XML to ftp>
+            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://203.0.113.10/Upload/Tasks.xml");
+            //For the mode STOR we will send data
+            ftpRequest.Method = "STOR";
+            //ftp username and password
+            ftpRequest.Credentials = new NetworkCredential("anonymous", "anonymous");
+
+            //Convert file into bytes
+            TextReader read = new StreamReader("Tasks.xml");
+            byte[] fileContents = Encoding.UTF8.GetBytes(read.ReadToEnd());
+            read.Close();
+            ftpRequest.ContentLength = fileContents.Length;
+            //Now upload
+            Stream requestStream = ftpRequest.GetRequestStream();
+            requestStream.Write(fileContents, 0, fileContents.Length);
+            requestStream.Close();
+            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
+            response.Close();
+            #endregion
+        }
+
+        /// <summary>
+        /// Download xml from ftp
+        /// </summary>
+        public static void DownloadFromFTP()
+        {
+            #region <Download .XML from ftp>
+            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://203.0.113.10/Upload/Tasks.xml");
+            //For the mode RETR we will retrive data
+            ftpRequest.Method = "RETR";
+            //ftp username and password
+            ftpRequest.Credentials = new NetworkCredential("anonymous", "anonymous");
+            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
+
+            //Trasfer ftp file content and save it
+            Stream responseStream = response.GetResponseStream();
+            StreamReader read = new StreamReader(responseStream);
+
+            Stream stream = File.Open("Tasks.xml", FileMode.Create);
+            StreamWriter writer = new StreamWriter(stream);
+            writer.Write(read.ReadToEnd());
+
+            writer.Close();
+            stream.Close();
+            read.Close();
+            response.Close();
+            #endregion
+        }
+    }
+}
