@@ -194,12 +194,12 @@ namespace Simple_ToDo.Desktop
       {
          if (e.Key == Key.Space)
          {
-            // The index is taken before removal so the selection can land on the row that moved
-            // into the removed row's place.
+            // The index is taken from the grid that raised the key before removal, so the
+            // selection can land on the row that moved into the removed row's place.
             int delLine = 0;
-            delLine = listTasks.SelectedIndex;
+            delLine = ((DataGrid)sender).SelectedIndex;
             RemoveRecord();
-            try { listTasks.SelectedIndex = delLine; }
+            try { ((DataGrid)sender).SelectedIndex = delLine; }
             catch { }
          }
       }
@@ -248,7 +248,7 @@ namespace Simple_ToDo.Desktop
       private void listNotesCheckBox_Checked(object sender, RoutedEventArgs e)
       {
          int delLine = 0;
-         delLine = listTasks.SelectedIndex;
+         delLine = listNotes.SelectedIndex;
          RemoveRecord();
          try { listNotes.SelectedIndex = delLine; }
          catch { }
@@ -260,7 +260,7 @@ namespace Simple_ToDo.Desktop
       private void listProjectsCheckBox_Checked(object sender, RoutedEventArgs e)
       {
          int delLine = 0;
-         delLine = listTasks.SelectedIndex;
+         delLine = listProjects.SelectedIndex;
          RemoveRecord();
          try { listProjects.SelectedIndex = delLine; }
          catch { }
@@ -507,13 +507,12 @@ namespace Simple_ToDo.Desktop
             Task.Priorities priority = Task.Priorities.nothing;
             TaskControl.Categories category = (TaskControl.Categories)(listCategories.SelectedItem);
             // Symbols collects the marker characters in the order they appear, so Symbols[i] is
-            // the marker in front of strings[i] after the split below.
-            string Symbols = "";
+            // the marker in front of strings[i] after the split below. The text in front of the
+            // first marker is treated as task content by giving it a "_" marker. For
+            // "Buy milk !Home №2", Symbols becomes "_!№". When the line starts with a marker that
+            // text is empty, and a later "_" part sets the content.
+            string Symbols = "_";
             char[] splitSymbols = { '_', '!', '"', '№', ';', '%' };
-            // When the line does not start with a marker, the leading text is treated as task
-            // content by giving it a "_" marker. For "Buy milk !Home №2", Symbols becomes "_!№".
-            if (stringFromLine.IndexOfAny(splitSymbols) != 0)
-               Symbols = "_";
             // The loop ends through the catch: once no marker is left, IndexOfAny and
             // LastIndexOfAny both return -1, so the condition still holds and Remove(0, -1)
             // throws.
@@ -532,8 +531,8 @@ namespace Simple_ToDo.Desktop
             }
 
 
-            // Splitting the same line on the same markers gives one piece per marker, for example
-            // "Buy milk ", "Home " and "2", which pair up with "_", "!" and "№".
+            // Splitting the same line on the same markers gives the leading text and one piece per
+            // marker, for example "Buy milk ", "Home " and "2", which pair up with "_", "!" and "№".
             string[] strings = originalString.Split(splitSymbols);
             for (int i = 0; i < strings.Length; i++) strings[i] = DeleteWhiteSpace(strings[i]);
             string[] checkStrings = new string[strings.Length];
