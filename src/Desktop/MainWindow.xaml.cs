@@ -180,6 +180,27 @@ namespace Simple_ToDo.Desktop
                      listCategories.SelectedItem = listCategories.Items[0];
                   txtTask.Focus();
                   break;
+               // Ctrl+U saves Tasks.xml and sends it to the FTP server, Ctrl+D fetches it and
+               // loads it. A failure leaves what is on screen as it is.
+               case Key.U:
+                  try {
+                     tasks.SerializeToXml();
+                     SaveAndSync.UploadToFTP();
+                  } catch {
+                     System.Windows.MessageBox.Show("Error!");
+                  }
+                  break;
+               case Key.D:
+                  try {
+                     SaveAndSync.DownloadFromFTP();
+                     tasks.DeserializeFromXml();
+                     listNotes.ItemsSource = tasks.NoteList;
+                     listProjects.ItemsSource = tasks.ProjectList;
+                     RefreshListOfTasks();
+                  } catch {
+                     System.Windows.MessageBox.Show("Error!");
+                  }
+                  break;
             }
          }
          if (e.Key == Key.F6) {

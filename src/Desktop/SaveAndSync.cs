@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using System.Net;
+using System.Configuration;
 
 namespace Simple_ToDo.Desktop
 {
@@ -92,7 +93,7 @@ namespace Simple_ToDo.Desktop
         public static void UploadToFTP()
         {
             #region <Upload .XML to ftp>
-            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://203.0.113.10/Upload/Tasks.xml");
+            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["FtpAddress"]);
             //For the mode STOR we will send data
             ftpRequest.Method = "STOR";
             //ftp username and password
@@ -118,7 +119,7 @@ namespace Simple_ToDo.Desktop
         public static void DownloadFromFTP()
         {
             #region <Download .XML from ftp>
-            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create("ftp://203.0.113.10/Upload/Tasks.xml");
+            FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create(ConfigurationManager.AppSettings["FtpAddress"]);
             //For the mode RETR we will retrive data
             ftpRequest.Method = "RETR";
             //ftp username and password
