@@ -39,7 +39,7 @@ namespace Simple_ToDo.Tests
             return tasks;
         }
 
-        private static void AssertSample(TaskControl loaded, DateTime start)
+        private void AssertSample(TaskControl loaded)
         {
             Assert.Equal(2, loaded.TaskList.Count);
             Task task = loaded.TaskList[0];
@@ -61,7 +61,7 @@ namespace Simple_ToDo.Tests
             Sample().SerializeToXml();
             var loaded = new TaskControl();
             loaded.DeserializeFromXml();
-            AssertSample(loaded, start);
+            AssertSample(loaded);
         }
 
         [Fact]
@@ -71,7 +71,7 @@ namespace Simple_ToDo.Tests
             tasks.Serialize();
             var loaded = new TaskControl();
             loaded.Deserialize();
-            AssertSample(loaded, start);
+            AssertSample(loaded);
             Assert.Equal(tasks.TaskList[0].TaskID, loaded.TaskList[0].TaskID);
         }
 
@@ -93,7 +93,7 @@ namespace Simple_ToDo.Tests
             SaveAndSync.DownloadFromFTP();
             var loaded = new TaskControl();
             loaded.DeserializeFromXml();
-            AssertSample(loaded, start);
+            AssertSample(loaded);
         }
     }
 }
