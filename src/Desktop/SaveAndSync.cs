@@ -19,10 +19,11 @@ namespace Simple_ToDo.Desktop
         /// <param name="t">TaskControl</param>
         public static void Serialize(TaskControl t)
         {
-            Stream stream = File.Open("Tasks.dat", FileMode.Create);
-            BinaryFormatter binFormatter = new BinaryFormatter();
-            binFormatter.Serialize(stream, t);
-            stream.Close();
+            using (Stream stream = File.Open("Tasks.dat", FileMode.Create))
+            {
+                BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Serialize(stream, t);
+            }
         }
 
         /// <summary>
@@ -32,11 +33,12 @@ namespace Simple_ToDo.Desktop
         public static TaskControl Deserialize()
         {
             TaskControl t = null;
-            Stream stream = File.Open("Tasks.dat", FileMode.Open);
-            BinaryFormatter binFormatter = new BinaryFormatter();
-            binFormatter.Binder = new TaskBinder();
-            t = (TaskControl)binFormatter.Deserialize(stream);
-            stream.Close();
+            using (Stream stream = File.Open("Tasks.dat", FileMode.Open))
+            {
+                BinaryFormatter binFormatter = new BinaryFormatter();
+                binFormatter.Binder = new TaskBinder();
+                t = (TaskControl)binFormatter.Deserialize(stream);
+            }
             return t;
         }
 
@@ -68,9 +70,8 @@ namespace Simple_ToDo.Desktop
         public static void SerializeToXml(TaskControl t)
         {
             var serializer = new XmlSerializer(typeof(TaskControl));
-            var stream = new StreamWriter("Tasks.xml");
-            serializer.Serialize(stream, t);
-            stream.Close();
+            using (var stream = new StreamWriter("Tasks.xml"))
+                serializer.Serialize(stream, t);
         }
 
         /// <summary>
@@ -81,9 +82,8 @@ namespace Simple_ToDo.Desktop
         {
             TaskControl t = null;
             var xs = new XmlSerializer(typeof(TaskControl));
-            var read = new StreamReader("Tasks.xml");
-            t = (TaskControl)xs.Deserialize(read);
-            read.Close();
+            using (var read = new StreamReader("Tasks.xml"))
+                t = (TaskControl)xs.Deserialize(read);
             return t;
         }
 
@@ -105,9 +105,8 @@ namespace Simple_ToDo.Desktop
             read.Close();
             ftpRequest.ContentLength = fileContents.Length;
             //Now upload
-            Stream requestStream = ftpRequest.GetRequestStream();
-            requestStream.Write(fileContents, 0, fileContents.Length);
-            requestStream.Close();
+            using (Stream requestStream = ftpRequest.GetRequestStream())
+                requestStream.Write(fileContents, 0, fileContents.Length);
             FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
             response.Close();
             #endregion
@@ -124,20 +123,20 @@ namespace Simple_ToDo.Desktop
             ftpRequest.Method = "RETR";
             //ftp username and password
             ftpRequest.Credentials = new NetworkCredential("anonymous", "anonymous");
-            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
+            string content;
+            using (FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse())
+            {
+                //Trasfer ftp file content
+                Stream responseStream = response.GetResponseStream();
+                StreamReader read = new StreamReader(responseStream);
+                content = read.ReadToEnd();
+                read.Close();
+            }
 
-            //Trasfer ftp file content and save it
-            Stream responseStream = response.GetResponseStream();
-            StreamReader read = new StreamReader(responseStream);
-
+            //Save it only once the whole file has arrived, so a failed transfer leaves Tasks.xml as it was
             Stream stream = File.Open("Tasks.xml", FileMode.Create);
-            StreamWriter writer = new StreamWriter(stream);
-            writer.Write(read.ReadToEnd());
-
-            writer.Close();
-            stream.Close();
-            read.Close();
-            response.Close();
+            using (StreamWriter writer = new StreamWriter(stream))
+                writer.Write(content);
             #endregion
         }
     }
