@@ -24,7 +24,11 @@ namespace Simple_ToDo.Desktop
          try {
             tasks.DeserializeFromXml();
          } catch {
-
+            // An unreadable Tasks.xml is kept aside before the next save replaces it.
+            if (System.IO.File.Exists("Tasks.xml")) {
+               System.IO.File.Copy("Tasks.xml", "Tasks.xml.bak", true);
+               MessageBox.Show("Tasks.xml cannot be read. It is kept as Tasks.xml.bak.");
+            }
          }
          notifyIcon = new System.Windows.Forms.NotifyIcon();
          notifyIcon.Visible = true;
@@ -54,15 +58,15 @@ namespace Simple_ToDo.Desktop
 
       private void RemoveRecord() {
 
-         // Removes the selected item from whichever list matches the current category. An empty
-         // list is left alone.
+         // Removes the selected item from whichever list matches the current category. Nothing is
+         // removed while no row is selected.
          if ((TaskControl.Categories)listCategories.SelectedItem == TaskControl.Categories.Notes) {
-            if (listNotes.Items.Count != 0) {
+            if (listNotes.SelectedItem != null) {
                tasks.RemoveNote(listNotes.SelectedItem.ToString());
                listNotes.Items.Refresh();
             }
          } else if ((TaskControl.Categories)listCategories.SelectedItem == TaskControl.Categories.Projects) {
-            if (listProjects.Items.Count != 0) {
+            if (listProjects.SelectedItem != null) {
                // Yes deletes the project together with its tasks, No deletes only the project, and
                // Cancel leaves everything unchanged.
                MessageBoxResult mbresult = MessageBox.Show("Do you want to delete tasks?", "", MessageBoxButton.YesNoCancel);
@@ -258,8 +262,8 @@ namespace Simple_ToDo.Desktop
       /// </summary>
       private void listTasksCheckBox_Checked(object sender, RoutedEventArgs e)
       {
-         // Ticking a task's check box removes the task from the selected row.
-         tasks.RemoveTask((Task)listTasks.SelectedItem);
+         // Ticking a task's check box removes the task of the check box's own row.
+         tasks.RemoveTask((Task)((CheckBox)sender).DataContext);
          RefreshListOfTasks();
       }
 
@@ -269,6 +273,7 @@ namespace Simple_ToDo.Desktop
       private void listNotesCheckBox_Checked(object sender, RoutedEventArgs e)
       {
          int delLine = 0;
+         listNotes.SelectedItem = ((CheckBox)sender).DataContext;
          delLine = listNotes.SelectedIndex;
          RemoveRecord();
          try { listNotes.SelectedIndex = delLine; }
@@ -281,6 +286,7 @@ namespace Simple_ToDo.Desktop
       private void listProjectsCheckBox_Checked(object sender, RoutedEventArgs e)
       {
          int delLine = 0;
+         listProjects.SelectedItem = ((CheckBox)sender).DataContext;
          delLine = listProjects.SelectedIndex;
          RemoveRecord();
          try { listProjects.SelectedIndex = delLine; }
@@ -374,7 +380,7 @@ namespace Simple_ToDo.Desktop
       private void btnSaveChanges_Click(object sender, RoutedEventArgs e)
       {
          // Reads the edited values from the details template of the selected row back into the
-         // task object. Both date pickers must hold a value, because .Value.Value is read.
+         // task object. An emptied date picker gives the default of a line without that part.
          DataGridRow row = (DataGridRow)listTasks.ItemContainerGenerator.ContainerFromItem(listTasks.SelectedItem);
          DataGridDetailsPresenter details = this.FindVisualChild<DataGridDetailsPresenter>(row);
          DataTemplate dT = details.ContentTemplate;
@@ -391,8 +397,8 @@ namespace Simple_ToDo.Desktop
          tmpTask.Priority = (Task.Priorities)cboxPriority.SelectedItem;
          tmpTask.Category = (TaskControl.Categories)cboxCategory.SelectedItem;
          tmpTask.Note = txtNote.Text;
-         tmpTask.StartDate = dtpStartDate.Value.Value;
-         tmpTask.EndDate = dtpEndDate.Value.Value;
+         tmpTask.StartDate = dtpStartDate.Value ?? DateTime.Now;
+         tmpTask.EndDate = dtpEndDate.Value ?? DateTime.MinValue;
          RefreshListOfTasks();
       }
 
