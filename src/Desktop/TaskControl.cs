@@ -34,15 +34,15 @@ namespace Simple_ToDo.Desktop
             {
                 if (project != "" && project != null)
                 {
-                    bool noProject = false;
+                    bool projectExists = false;
                     foreach (string p in projectList)
                         if (p == project)
                         {
-                            noProject = true;
+                            projectExists = true;
                             break;
                         }
 
-                    if (!noProject)
+                    if (!projectExists)
                     {
                         projectList.Add(project);
                     }
@@ -72,15 +72,15 @@ namespace Simple_ToDo.Desktop
         /// <param name="project"></param>
         public void AddProject(string project)
         {
-            bool noProject = false;
+            bool projectExists = false;
             foreach (string p in projectList)
                 if (p == project)
                 {
-                    noProject = true;
+                    projectExists = true;
                     break;
                 }
 
-            if (!noProject)
+            if (!projectExists)
             {
                 projectList.Add(project);
             }
