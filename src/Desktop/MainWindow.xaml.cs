@@ -37,7 +37,7 @@ namespace Simple_ToDo.Desktop
 
          // Adds the seven categories, values 0 to 6. The Ctrl+1 to Ctrl+7 shortcuts and the
          // category combo in the row details rely on this same order and count.
-         for (TaskControl.Categories c = 0; (int)c <= 6; c++) {
+         for (TaskControl.Categories c = 0; c <= TaskControl.Categories.Notes; c++) {
             listCategories.Items.Add(c);
          }
 
@@ -117,7 +117,7 @@ namespace Simple_ToDo.Desktop
             {
                List<MenuItem> mitems = new List<MenuItem>();
                // Offers priorities 0 to 3, the same digits the "№" switch in AddTask understands.
-               for (int i = 0; i <= 3; i++)
+               for (int i = 0; i <= (int)Task.Priorities.high; i++)
                {
                   mitems.Add(new MenuItem());
                   mitems[i].Header = i;
@@ -425,10 +425,10 @@ namespace Simple_ToDo.Desktop
          dtpEndDate.Value = ((Task)listTasks.SelectedItem).EndDate;
          cboxProject.ItemsSource = tasks.ProjectList;
          cboxProject.SelectedItem = ((Task)listTasks.SelectedItem).Project;
-         for (TaskControl.Categories c = 0; (int)c <= 6; c++) cboxCategory.Items.Add(c);
+         for (TaskControl.Categories c = 0; c <= TaskControl.Categories.Notes; c++) cboxCategory.Items.Add(c);
          cboxCategory.SelectedItem = ((Task)listTasks.SelectedItem).Category;
          // Priorities run from nothing (0) to 3, four values in all.
-         for (Task.Priorities p = Task.Priorities.nothing; (int)p <= 3; p++) cboxPriority.Items.Add(p);
+         for (Task.Priorities p = Task.Priorities.nothing; p <= Task.Priorities.high; p++) cboxPriority.Items.Add(p);
          cboxPriority.SelectedItem = ((Task)listTasks.SelectedItem).Priority;
       }
 
