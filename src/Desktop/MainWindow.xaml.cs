@@ -221,8 +221,7 @@ namespace Simple_ToDo.Desktop
          {
             // The index is taken from the grid that raised the key before removal, so the
             // selection can land on the row that moved into the removed row's place.
-            int delLine = 0;
-            delLine = ((DataGrid)sender).SelectedIndex;
+            int delLine = ((DataGrid)sender).SelectedIndex;
             RemoveRecord();
             try { ((DataGrid)sender).SelectedIndex = delLine; }
             catch { }
@@ -272,9 +271,8 @@ namespace Simple_ToDo.Desktop
       /// </summary>
       private void listNotesCheckBox_Checked(object sender, RoutedEventArgs e)
       {
-         int delLine = 0;
          listNotes.SelectedItem = ((CheckBox)sender).DataContext;
-         delLine = listNotes.SelectedIndex;
+         int delLine = listNotes.SelectedIndex;
          RemoveRecord();
          try { listNotes.SelectedIndex = delLine; }
          catch { }
@@ -285,9 +283,8 @@ namespace Simple_ToDo.Desktop
       /// </summary>
       private void listProjectsCheckBox_Checked(object sender, RoutedEventArgs e)
       {
-         int delLine = 0;
          listProjects.SelectedItem = ((CheckBox)sender).DataContext;
-         delLine = listProjects.SelectedIndex;
+         int delLine = listProjects.SelectedIndex;
          RemoveRecord();
          try { listProjects.SelectedIndex = delLine; }
          catch { }
